@@ -207,7 +207,7 @@ public class CharacterControl : MonoBehaviour
 
     private IInput GetInput()
     {
-        if (OptionsContainer.control == OptionsContainer.Controls.Keyboard)
+        if (OptionsContainer.control == OptionsContainer.Controls.KeyboardControl)
         {
             return new KeyboardInput();
         }
@@ -223,6 +223,12 @@ public class CharacterControl : MonoBehaviour
         {
             IInput inp = new SegmentationInput();
             ((SegmentationInput)inp).txtCalibration = txtCalibration;
+            return inp;
+        }
+        else if (OptionsContainer.control == OptionsContainer.Controls.CameraControl)
+        {
+            FaceInput inp = new FaceInput();
+            inp.txtCalibration = txtCalibration;
             return inp;
         }
         else

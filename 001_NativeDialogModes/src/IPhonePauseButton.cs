@@ -7,6 +7,10 @@ public class IPhonePauseButton : MonoBehaviour {
 	
 	private Rect buttonRect;
 
+	void Start() {
+		SetRect();
+	}
+
 	public void SetRect() {
 		// Maps the sprite bounds from world units to pixels from the bottom-left, as
 		// Input.mousePosition uses. With orthographicSize 5, aspect 1.5 and camera x 0, world x 0

@@ -291,10 +291,13 @@ public static class OptionsContainer {
 
     /// <summary>
     /// Switching to segment control restarts the OpenNI context; if no depth stream appears it
-    /// falls back to keyboard control. Every other mode closes the tracker and the context.
+    /// falls back to keyboard control. Every other mode closes the tracker and the context. The
+    /// face tracker is closed first and runs again only for camera control.
     /// </summary>
     public static void ActivateNewControls() {
         SegmentationTracker s;
+        FaceTracker f = (FaceTracker)UnityEngine.Object.FindObjectOfType(typeof(FaceTracker));
+        f.CloseFaceTracker();
         switch(control) {
             case Controls.SegmentControl:
                 s = (SegmentationTracker)UnityEngine.Object.FindObjectOfType(typeof(SegmentationTracker));
@@ -311,6 +314,7 @@ public static class OptionsContainer {
                 }
                 break;
             case Controls.KeyboardControl:
+            case Controls.CameraControl:
                 s = (SegmentationTracker)UnityEngine.Object.FindObjectOfType(typeof(SegmentationTracker));
                 s.CloseSegmentTracker();
                 OpenNIContext.Instance.CloseContext();
@@ -327,6 +331,9 @@ public static class OptionsContainer {
                 s.CloseSegmentTracker();
                 OpenNIContext.Instance.CloseContext();
                 break;
+        }
+        if (control == Controls.CameraControl) {
+            f.InitializeFaceTracker();
         }
     }
 }

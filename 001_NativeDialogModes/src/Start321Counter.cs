@@ -45,8 +45,8 @@ public class Start321Counter : MonoBehaviour
 		{
 			float secondsPerSet = Time.realtimeSinceStartup - timeStarted;	//How many seconds we are counting already?
 
-			//If time is bigger than our total time that we need to spend counting.
-			if(secondsPerSet > quantity * totalTime)
+			//If time reaches our total time that we need to spend counting.
+			if(secondsPerSet >= quantity * totalTime)
 			{
 				swCounting = false;		//Stop counting
 				gameObject.SetActive(false);	//Deactivate our counter

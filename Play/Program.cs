@@ -1,0 +1,160 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+// The start: registers the scenes, loads Init and runs the commands of standard input.
+public static class Program
+{
+	static string faceFile;
+
+	public static void Main()
+	{
+		StandIn.PrefsFile = Path.GetFullPath("prefs.txt");
+		StandIn.DataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "play-data")).FullName;
+		FaceFile();
+		RegisterScenes();
+		StandIn.LoadScene("Init");
+		string line;
+		while (!StandIn.QuitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")
+			Execute(line, Console.Out);
+		Console.Out.Write(Screen());
+	}
+
+	public static void RegisterScenes()
+	{
+		StandIn.RegisterScene("Init", Scenes.Init);
+		StandIn.RegisterScene("Menu", Scenes.Menu);
+		StandIn.RegisterScene("Tutorial", Scenes.Tutorial);
+		StandIn.RegisterScene("Game", GameScene.Build);
+		StandIn.RegisterScene("Review", Scenes.Review);
+	}
+
+	public static string Screen()
+	{
+		StringBuilder sb = new StringBuilder("== " + StandIn.SceneName + " ==\n");
+		foreach (string text in StandIn.ScreenTexts())
+			sb.Append(text).Append('\n');
+		return sb.ToString();
+	}
+
+	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	static string FaceFile()
+	{
+		if (faceFile == null)
+		{
+			faceFile = Path.GetTempFileName();
+			Environment.SetEnvironmentVariable("FACE_CAMERA_FILE", faceFile);
+		}
+		return faceFile;
+	}
+
+	static Vector2 PointOf(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null)
+			throw new ArgumentException("no active object " + name);
+		return StandIn.ScreenPointOf(go);
+	}
+
+	// One command line, as Play runs it from standard input.
+	public static void Execute(string line, TextWriter output)
+	{
+		string[] a = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length == 0)
+			return;
+		try
+		{
+			switch (a[0])
+			{
+				case "wait": StandIn.RunSeconds(F(a[1])); break;
+				case "screen": output.Write(Screen()); break;
+				case "click": Press(PointOf(a[1]), Vector2.zero); break;
+				case "drag": Press(PointOf(a[1]), new Vector2(F(a[2]), a.Length > 3 ? F(a[3]) : 0f)); break;
+				case "key":
+					StandIn.SetKey(a[1], true);
+					StandIn.Step();
+					StandIn.SetKey(a[1], false);
+					StandIn.Step(3);
+					break;
+				case "swipe": Swipe(a[1]); break;
+				case "tap":
+					Vector2 p = PointOf(a[1]);
+					Touches(p, Vector2.zero, TouchPhase.Began);
+					Touches(p, Vector2.zero, TouchPhase.Ended);
+					StandIn.SetTouches();
+					StandIn.Step(3);
+					break;
+				case "user": User(true, (int)F(a[1]), (int)F(a[2])); break;
+				case "nouser": User(false, 0, 0); break;
+				case "face": File.WriteAllText(FaceFile(), a[1] + " " + a[2] + " 0 0 0 0\n"); break;
+				case "noface": File.WriteAllText(FaceFile(), ""); break;
+				case "quit": break;
+				default: throw new ArgumentException("unknown command");
+			}
+		}
+		catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException)
+		{
+			Console.Error.WriteLine(line + ": " + e.Message);
+		}
+	}
+
+	// Pointer on p, press, move by d over some frames, release.
+	static void Press(Vector2 p, Vector2 d)
+	{
+		StandIn.SetMousePosition(p);
+		StandIn.Step();
+		StandIn.SetMouseButton(0, true);
+		StandIn.Step();
+		int n = d == Vector2.zero ? 0 : 10;
+		for (int i = 1; i <= n; i++)
+		{
+			StandIn.SetMousePosition(p + d * i / n);
+			StandIn.Step();
+		}
+		StandIn.SetMouseButton(0, false);
+		StandIn.Step(4);
+	}
+
+	static void Swipe(string dir)
+	{
+		Vector2 d = dir == "left" ? new Vector2(-40, 0) : dir == "right" ? new Vector2(40, 0) : dir == "up" ? new Vector2(0, 40) : dir == "down" ? new Vector2(0, -40) : throw new ArgumentException("left|right|up|down");
+		Vector2 p = new Vector2(400, 240);
+		Touches(p, Vector2.zero, TouchPhase.Began);
+		for (int i = 0; i < 4; i++)
+		{
+			p += d;
+			Touches(p, d, TouchPhase.Moved);
+		}
+		Touches(p, Vector2.zero, TouchPhase.Ended);
+		StandIn.SetTouches();
+		StandIn.Step(3);
+	}
+
+	static void Touches(Vector2 pos, Vector2 delta, TouchPhase phase)
+	{
+		Touch t = new Touch();
+		t.position = pos;
+		t.deltaPosition = delta;
+		t.deltaTime = StandIn.FrameTime;
+		t.phase = phase;
+		t.tapCount = 1;
+		StandIn.SetTouches(t);
+		StandIn.Step();
+	}
+
+	// The depth sensor (a 640 x 480 one, plugged in) sees a user around pixel x, y (y from the bottom), or nobody.
+	static void User(bool seen, int x, int y)
+	{
+		const int w = 640, h = 480;
+		OpenNIContext.PlugIn(w, h);
+		ushort[] labels = new ushort[w * h];
+		for (int r = h - 1 - y - 60; seen && r <= h - 1 - y + 60; r++)
+			for (int c = x - 30; c <= x + 30; c++)
+				if (r >= 0 && r < h && c >= 0 && c < w)
+					labels[r * w + c] = 1;
+		OpenNIContext.SetLabelFrame(labels);
+	}
+}
