@@ -185,7 +185,7 @@ public static class Scenes
 	static void Slider(string name, Transform parent, float x, Camera camGui, int option)
 	{
 		GameObject s = At(name, parent, x, 0f, typeof(MeshFilter), typeof(MeshRenderer));
-		s.GetComponent<MeshFilter>().sharedMesh = new Mesh();
+		s.GetComponent<MeshFilter>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, Vector3.one) };
 		s.transform.localScale = new Vector3(0.5f, 4f, 1f);
 		VolumeControl v = s.AddComponent<VolumeControl>();
 		Build.Set(v, "bar", At(name + "Bar", s.transform, 0f, 0f).transform);

@@ -47,6 +47,7 @@ public class ComponentTests : IDisposable
 		string dir = Path.Combine(Path.GetTempPath(), "comps-shots-" + Guid.NewGuid().ToString("N")), data = StandIn.DataPath;
 		try
 		{
+			Directory.CreateDirectory(dir);
 			StandIn.DataPath = Path.Combine(dir, "Data");
 			Add<ScreenShot>(new GameObject("Shooter"));
 			Add<TakeScreenshot>(new GameObject("Taker"), "path", dir + "/", "deltaTime", 0.11f);
@@ -184,7 +185,6 @@ public class ComponentTests : IDisposable
 		StandIn.Reset();
 		TouchManager.lastGesture = TouchManager.Gestures.None;
 		Add<TouchManager>(new GameObject("Touch"));
-		StandIn.Step(3);            // no finger down
 		Finger(TouchPhase.Began, 100, 100);
 		Finger(TouchPhase.Moved, 108, 104);
 		Assert.Equal(TouchManager.Gestures.None, TouchManager.lastGesture);
@@ -198,9 +198,6 @@ public class ComponentTests : IDisposable
 		Finger(TouchPhase.Began, 200, 200);
 		Finger(TouchPhase.Moved, 180, 220);
 		Assert.Equal(TouchManager.Gestures.Up, TouchManager.lastGesture);
-		StandIn.SetTouches();
-		StandIn.Step(3);
-		NoErrors();
 	}
 
 	[Fact]

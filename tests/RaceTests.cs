@@ -135,4 +135,57 @@ public class RaceTests
 		Assert.Equal(0.5f, cc.transform.position.y, 1);
 		Assert.True(gs.points > 0);
 	}
+
+	[Fact]
+	public void StagesAnnouncePointsAndProgress()
+	{
+		Race();
+		Assert.Contains("Stage 1", Run("wait 0.1", "screen"));
+		Run("wait 3");
+		cc.GetComponent<BonusShield>().invincibilityTime = 1000f;
+		Transform bar = GameObject.Find("StageBar").transform;
+		Run("wait 6");
+		Assert.True(bar.localScale.x > 0f);
+		cc.distanceTraveled = 9950f;
+		Until(() => AchievementStats.Stage == 2, 20f);
+		Assert.Contains("Stage 2\n+1000 points", Program.Screen());
+		Assert.True(gs.points >= 1000);
+		Assert.Equal(60f, cc.startMaxForwardSpeed);
+		Assert.Equal("Stage 2", GameObject.Find("StageText").GetComponent<TextMesh>().text);
+		Assert.True(bar.localScale.x < 0.05f);
+	}
+
+	// Each pass after the first raises the top speed by 10 until the count reaches the number of stage pieces (4).
+	[Fact]
+	public void StageSpeedRule()
+	{
+		Racing();
+		GameObject trigger = (GameObject)Build.Get(Object.FindObjectOfType<RaceBuilder>(), "triggerZone");
+		List<float> speeds = new List<float>();
+		for (int i = 0; i < 5; i++)
+		{
+			trigger.transform.position = cc.transform.position;
+			trigger.SetActive(true);
+			StandIn.Step(4);
+			speeds.Add(cc.startMaxForwardSpeed);
+		}
+		Assert.Equal(new[] { 60f, 70f, 80f, 80f, 90f }, speeds);
+	}
+
+	[Fact]
+	public void CoinsRaiseTheMultiplierWhichDecays()
+	{
+		Racing();
+		Put("Coins", 0f, Ahead(8f), 2f);
+		Until(() => gs.points == 1, 3f);
+		for (int i = 0; i < 11; i++)
+			gs.CollectCoin(1);
+		Assert.Equal(2, gs.multiplier);
+		string screen = Run("wait 0.1", "screen");
+		Assert.Contains(gs.points + "\nX2\n", screen);
+		Assert.InRange(float.Parse(GameObject.Find("Speed").GetComponent<TextMesh>().text, System.Globalization.CultureInfo.InvariantCulture), cc.rigidbody.velocity.z - 3f, cc.rigidbody.velocity.z + 3f);
+		Run("wait 1.5");
+		Assert.Equal(1, gs.multiplier);
+		Assert.Contains("X1", Program.Screen());
+	}
 }

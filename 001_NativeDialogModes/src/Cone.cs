@@ -101,12 +101,12 @@ public class Cone : MonoBehaviour {
                             coneRadius * Mathf.Cos(2 * Mathf.PI * (i+1)/circlePoints)));
             //normals
             newNormals.Add(new Vector3(coneHeight * Mathf.Sin(2 * Mathf.PI*(i+0.5f)/circlePoints), coneRadius,
-                                 coneHeight*Mathf.Sin(2 * Mathf.PI*(i+0.5f)/circlePoints)));
+                                 coneHeight*Mathf.Cos(2 * Mathf.PI*(i+0.5f)/circlePoints)));
             // All three side normals use the face's mid-angle i+0.5, so each side shades flat.
             newNormals.Add(new Vector3(coneHeight * Mathf.Sin(2 * Mathf.PI* (i + 0.5f) / circlePoints), coneRadius,
-                                 coneHeight * Mathf.Sin(2 * Mathf.PI * (i + 0.5f) / circlePoints)));
+                                 coneHeight * Mathf.Cos(2 * Mathf.PI * (i + 0.5f) / circlePoints)));
             newNormals.Add(new Vector3(coneHeight * Mathf.Sin(2 * Mathf.PI * (i + 0.5f) / circlePoints), coneRadius,
-                                 coneHeight * Mathf.Sin(2 * Mathf.PI * (i + 0.5f) / circlePoints)));
+                                 coneHeight * Mathf.Cos(2 * Mathf.PI * (i + 0.5f) / circlePoints)));
             //bottom
             newNormals.Add(Vector3.down);
             newNormals.Add(Vector3.down);
