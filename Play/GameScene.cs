@@ -215,6 +215,8 @@ public static class GameScene
 
 	public static void Build()
 	{
+		// The project's physics step, the one BonusSlowmo and PauseMenu restore.
+		Time.fixedDeltaTime = 0.01f;
 		later = new List<GameObject>();
 		unit = new Mesh();
 		unit.bounds = new Bounds(Vector3.zero, Vector3.one);

@@ -116,8 +116,10 @@ public static class MenuShop
 		Build.Set(shop, "creditsBoxTransform", box);
 		Build.Set(shop, "creditsShowPos", box.localPosition);
 		Build.Set(shop, "creditsHidePos", box.localPosition + new Vector3(0, 200, 0) * Px());
-		Build.Set(shop, "txtMoney", Text("txtMoney", box, 650, 440, ""));
+		Text("txtMoneyLabel", box, 590, 440, "Credits:");
+		Build.Set(shop, "txtMoney", Text("txtMoney", box, 660, 440, ""));
 		Build.Set(shop, "buttonBuyCreds", Button("BuyCredits", box, 760, 440, 60, 50, "+"));
+		Text("txtHighscoreLabel", c, 220, 440, "Highscore:");
 		Build.Set(shop, "txtHighscore", Text("txtHighscore", c, 300, 440, ""));
 		Build.Set(shop, "txtPartIndex", Text("txtPartIndex", c, 400, 380, ""));
 		Build.Set(shop, "cursor", Ui("Cursor", c, 250, 40).transform);
@@ -154,7 +156,7 @@ public static class MenuShop
 
 		// Upgrades: the window, the bar of tiers, the description.
 		Build.Set(shop, "upgradesWindowObj", Ui("UpgradesWindow", c, 400, 240));
-		GameObject barObj = Off(Ui("UpgradeBar", c, 150, 160));
+		GameObject barObj = Ui("UpgradeBar", c, 150, 160);
 		MeshRenderer[] tiers = new MeshRenderer[4];
 		for (int i = 0; i < 4; i++)
 			tiers[i] = Ui("Tier" + i, barObj.transform, 100 + 30 * i, 160).AddComponent<MeshRenderer>();
@@ -163,7 +165,6 @@ public static class MenuShop
 		Build.Set(bar, "startColor", Color.yellow);
 		Build.Set(bar, "endColor", Color.red);
 		Build.Set(bar, "inactiveColor", Color.grey);
-		barObj.SetActive(true);
 		Build.Set(shop, "upgradeBar", bar);
 		Build.Set(shop, "buttonDescription", Button("Description", c, 660, 160, 100, 50, "?"));
 		GameObject descr = Ui("BonusDescription", c, 400, 300);
@@ -233,12 +234,13 @@ public static class MenuShop
 		levels = root.AddComponent<LevelSelectionMenu>();
 		Type lp = typeof(LevelSelectionMenu).GetNestedType("LevelProperties", BindingFlags.NonPublic);
 		int[] costs = { 0, 20000, 50000, 100000 };
+		string[] about = { "Easy", "Medium", "Hard", "Expert" };
 		Array props = Array.CreateInstance(lp, costs.Length);
 		for (int i = 0; i < costs.Length; i++)
 		{
 			object p = Activator.CreateInstance(lp);
 			lp.GetField("levelName").SetValue(p, "Level " + (i + 1));
-			lp.GetField("levelDescription").SetValue(p, "");
+			lp.GetField("levelDescription").SetValue(p, about[i]);
 			lp.GetField("cost").SetValue(p, costs[i]);
 			props.SetValue(p, i);
 		}
@@ -248,7 +250,7 @@ public static class MenuShop
 		Build.Set(levels, "zeroPos", Vector3.zero);
 		Build.Set(levels, "deltaPos", new Vector3(260, 0, 0) * px);
 		Build.Set(levels, "maxVisiblePreviews", 3);
-		Build.Set(levels, "speedDropRate", 2000f * px);
+		Build.Set(levels, "speedDropRate", 5000f * px);
 		Build.Set(levels, "startSceneName", "Tutorial");
 		Build.Set(levels, "startSkipTutorial", "Game");
 		Build.Set(levels, "notEnoughMoneyObj", Off(Text("LevelNotEnoughMoney", root.transform, 400, 110, "Not enough money").gameObject));

@@ -62,7 +62,7 @@ public static class Program
 	// One command line, as Play runs it from standard input.
 	public static void Execute(string line, TextWriter output)
 	{
-		string[] a = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		string[] a = line.Split(new[] { ' ', '\t', '\r' }, StringSplitOptions.RemoveEmptyEntries);
 		if (a.Length == 0)
 			return;
 		try

@@ -23,7 +23,7 @@ public static class Scenes
 
 	static TextMesh Text(string name, Transform parent, float x, float y, string text)
 	{
-		TextMesh t = At(name, parent, x, y, typeof(MeshRenderer), typeof(TextMesh)).GetComponent<TextMesh>();
+		TextMesh t = At(name, parent, x, y, typeof(TextMesh)).GetComponent<TextMesh>();
 		t.text = text;
 		return t;
 	}

@@ -54,17 +54,13 @@ public class MenuTests
 		Assert.Equal(0, PlayerPrefs.GetInt("Money"));
 	}
 
-	[Theory]
-	[InlineData(false, OptionsContainer.Controls.KeyboardControl)]
-	[InlineData(true, OptionsContainer.Controls.SegmentControl)]
-	public void SegmentControlNeedsTheSensorElseKeyboard(bool sensor, OptionsContainer.Controls expected)
+	[Fact]
+	public void SegmentControlWithoutSensorFallsBackToKeyboard()
 	{
 		Harness.Start("Init");
 		PlayerPrefs.SetInt("ControlOption", (int)OptionsContainer.Controls.SegmentControl);
-		if (sensor)
-			Run("user 320 240");
 		Run("wait 0.1");
-		Assert.Equal(expected, OptionsContainer.control);
+		Assert.Equal(OptionsContainer.Controls.KeyboardControl, OptionsContainer.control);
 	}
 
 	[Fact]
@@ -84,7 +80,12 @@ public class MenuTests
 		Assert.False(Active("MainMenu"));
 		Run("key Escape");
 		Assert.True(Active("MainMenu") && !Active("AchievementsWindow"));
-		Run("click Quit");
+		Run("click Shop", "wait 1");
+		Assert.True(Active("ShopContainer") && !Active("MainMenu"));
+		Assert.True(GameObject.Find("MainCamera").transform.position.z > -6f);
+		Run("key Escape", "wait 1", "click Start");
+		Assert.True(Active("LevelSelection") && !Active("MainMenu"));
+		Run("key Escape", "click Quit");
 		Assert.True(StandIn.QuitRequested);
 		Assert.Equal("Menu", StandIn.SceneName);
 	}
@@ -96,7 +97,13 @@ public class MenuTests
 	{
 		ToMenu();
 		PlayerPrefs.SetInt("AskedForReview", asked);
-		Run("wait 600", "click Quit");
+		// Ten minutes of real time in long frames, game time held (no physics steps to run).
+		StandIn.FrameTime = 1f;
+		Time.timeScale = 0f;
+		Run("wait 600");
+		Time.timeScale = 1f;
+		StandIn.FrameTime = 1f / 60f;
+		Run("click Quit");
 		Assert.Equal(scene, StandIn.SceneName);
 		Assert.Equal(asked == 1, StandIn.QuitRequested);
 	}
@@ -111,8 +118,9 @@ public class MenuTests
 		Assert.Equal(2, PlayerPrefs.GetInt("ControlOption"));
 		Run("click Camera");
 		Assert.Equal(OptionsContainer.Controls.CameraControl, OptionsContainer.control);
-		Run("click Segment");
-		Assert.Equal(OptionsContainer.Controls.KeyboardControl, OptionsContainer.control);
+		Run("user 320 240", "click Segment", "wait 0.1");
+		Assert.Equal(OptionsContainer.Controls.SegmentControl, OptionsContainer.control);
+		Assert.Equal(1, SegmentationTracker.currentUser);
 		Run("click Tutorial");
 		Assert.Equal(0, PlayerPrefs.GetInt("Tutorial"));
 		Assert.Contains("OFF", Program.Screen());

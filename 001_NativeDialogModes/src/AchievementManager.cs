@@ -31,7 +31,7 @@ public class AchievementManager : MonoBehaviour {
 		new Achievement("Reach multiplier X10", "Mult", 10, false),
 		new Achievement("Reach speed 60", "Speed", 60, false),
 		new Achievement("Boost for 10 seconds", "SpeedDuration", 10, false),
-		new Achievement("Fly for 2 seconds", "AirTime", 2, false),
+		new Achievement("Fly for 3 seconds", "AirTime", 3, false),
 		new Achievement("Drive 300 on the roofs", "DistanceOnRoof", 300, false),
 		new Achievement("Drive 5,000 without a crash", "DistanceNoCollisions", 5000, false),
 		new Achievement("Reach stage 3", "Stage", 3, false),

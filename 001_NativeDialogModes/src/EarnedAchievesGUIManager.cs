@@ -3,8 +3,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// On the game-over screen, shows the titles of the achievements earned in this race one after
-/// another, each for showTime seconds. Real time is used, so a slowed timeScale does not stretch
-/// the show. txtTitle should sit on its own object, as it is switched on and off.
+/// another, each for showTime seconds, then hides the text. Real time is used, so a slowed
+/// timeScale does not stretch the show. txtTitle sits on its own object, as it is switched on and
+/// off.
 /// </summary>
 public class EarnedAchievesGUIManager : MonoBehaviour {
 	[SerializeField] private TextMesh txtTitle;
@@ -20,19 +21,25 @@ public class EarnedAchievesGUIManager : MonoBehaviour {
 
 	public void StartSlideShow(){
 		AchievementManager a = (AchievementManager)FindObjectOfType(typeof(AchievementManager));
-		titles = a != null ? new List<string>(a.collectedAchievements) : new List<string>();
+		if (a != null){
+			titles = a.collectedAchievements;
+		}
 		current = -1;
-		prevRealTime = Time.realtimeSinceStartup - showTime;
+		ShowNext();
 	}
 
 	void Update(){
 		if (current < titles.Count && Time.realtimeSinceStartup - prevRealTime >= showTime){
-			current++;
-			prevRealTime = Time.realtimeSinceStartup;
-			if (current < titles.Count){
-				txtTitle.text = titles[current];
-			}
-			txtTitle.gameObject.SetActive(current < titles.Count);
+			ShowNext();
 		}
+	}
+
+	void ShowNext(){
+		current++;
+		prevRealTime = Time.realtimeSinceStartup;
+		if (current < titles.Count){
+			txtTitle.text = titles[current];
+		}
+		txtTitle.gameObject.SetActive(current < titles.Count);
 	}
 }
