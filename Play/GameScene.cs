@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -8,7 +7,6 @@ public static class GameScene
 {
 	public const int GuiLayer = 8, RoadLayer = 9, NoRay = 2, Levels = 4;
 	public const float PieceLength = 100f, CurveRadius = 60f;
-	static List<GameObject> later;
 	static Mesh unit;
 	static Camera gui;
 
@@ -19,12 +17,9 @@ public static class GameScene
 			global::Build.Set(target, (string)kv[i], kv[i + 1]);
 	}
 
-	// A scene root, inactive until the end of Build so every field is set before its Awake.
 	static GameObject Root(string name, Vector3 pos, int layer, params Type[] types)
 	{
 		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		later.Add(go);
 		go.layer = layer;
 		go.transform.position = pos;
 		foreach (Type t in types)
@@ -46,7 +41,6 @@ public static class GameScene
 
 	static GameObject Off(GameObject go)
 	{
-		later.Remove(go);
 		go.SetActive(false);
 		return go;
 	}
@@ -217,7 +211,6 @@ public static class GameScene
 	{
 		// The project's physics step, the one BonusSlowmo and PauseMenu restore.
 		Time.fixedDeltaTime = 0.01f;
-		later = new List<GameObject>();
 		unit = new Mesh();
 		unit.bounds = new Bounds(Vector3.zero, Vector3.one);
 
@@ -377,9 +370,5 @@ public static class GameScene
 			"bonusCollect", new AudioClip(), "coinCollect", new AudioClip(), "damp", 0.01f, "txtCalibration", calibration, "bonusTextScript", bonusTxt.GetComponent<BonusGUIText>());
 		cc.obstacleExplosion = obstacleExplosion;
 		cc.sfxExplosion = sfxExplosion;
-
-		foreach (GameObject go in later)
-			go.SetActive(true);
-		later = null;
 	}
 }

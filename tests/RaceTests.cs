@@ -102,9 +102,12 @@ public class RaceTests
 	{
 		Racing(OptionsContainer.Controls.SegmentControl, "user 320 240");
 		Assert.Contains("Calibrating height", Program.Screen());
+		Transform com = GameObject.Find("CoM").transform;
+		float x = com.position.x;
 		Run("wait 3", "user 480 240", "wait 1");
 		Assert.Equal(7.5f, cc.xPos, 1);
 		Assert.True(cc.transform.position.x > 6f);
+		Assert.True(com.position.x > x);
 	}
 
 	[Fact]

@@ -33,7 +33,6 @@ public class IPhonePauseButton : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {		
 		if(Input.GetMouseButtonDown(0)) {
-			// Until SetRect runs, buttonRect is empty, so no click hits it.
 			if(buttonRect.Contains(Input.mousePosition)) {
 				GameObject.FindObjectOfType<CharacterControl>().PauseGame();
 			}
