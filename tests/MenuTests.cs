@@ -1,18 +1,10 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 // The menu-side jobs through Play's scenes: init, main menu, options, tutorial, review, achievements menu.
 public class MenuTests
 {
-	static string Run(params string[] lines)
-	{
-		StringWriter w = new StringWriter();
-		foreach (string l in lines)
-			Program.Execute(l, w);
-		return w.ToString();
-	}
-
 	// Init, then the main menu (3 s later).
 	static void ToMenu()
 	{

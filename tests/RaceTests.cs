@@ -1,19 +1,11 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 // The race (job 7) and the achievements earned in it (job 8), through Play's scenes from the menu.
 public class RaceTests
 {
-	static string Run(params string[] lines)
-	{
-		StringWriter w = new StringWriter();
-		foreach (string l in lines)
-			Program.Execute(l, w);
-		return w.ToString();
-	}
-
 	static CharacterControl cc;
 	static GameState gs;
 

@@ -1,18 +1,10 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 // The shop and the level selection through Play's Menu scene.
 public class ShopTests
 {
-	static string Run(params string[] lines)
-	{
-		StringWriter w = new StringWriter();
-		foreach (string l in lines)
-			Program.Execute(l, w);
-		return w.ToString();
-	}
-
 	// Init, then the main menu with the given credits (saved, so the md5 check keeps them).
 	static void ToMenu(int credits)
 	{
