@@ -55,8 +55,6 @@ namespace UnityEngine
 
 		public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Engine.Frame(); }
 		public static void RunSeconds(float seconds) { Step((int)Math.Ceiling(seconds / (double)FrameTime - 1e-4)); }
-		// OnApplicationPause(paused) to every active script, as when the app goes to / comes from the background.
-		public static void SetPaused(bool paused) { Engine.SendAll("OnApplicationPause", paused); }
 
 		public static void SetMousePosition(Vector2 screenPos) { Input.hostMouse = screenPos; }
 		public static void SetMouseButton(int button, bool down) { Input.hostButtons[button] = down; }
