@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -15,6 +16,7 @@ public static class Program
 		StandIn.DataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "play-data")).FullName;
 		FaceFile();
 		RegisterScenes();
+		ListPrices();
 		StandIn.LoadScene("Init");
 		string line;
 		while (!StandIn.QuitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")
@@ -31,12 +33,50 @@ public static class Program
 		StandIn.RegisterScene("Review", Scenes.Review);
 	}
 
+	// The store's catalogue: a price for each credit pack the game sells (it still answers unpaid).
+	public static void ListPrices()
+	{
+		com.unity3d.player.UnityPlayerActivity.ListPrice("coins_pack", "$0.99");
+		com.unity3d.player.UnityPlayerActivity.ListPrice("coins_pack_300", "$1.99");
+		com.unity3d.player.UnityPlayerActivity.ListPrice("coins_pack_500", "$2.99");
+	}
+
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder("== " + StandIn.SceneName + " ==\n");
 		foreach (string text in StandIn.ScreenTexts())
 			sb.Append(text).Append('\n');
-		return sb.ToString();
+		return sb.Append("names: ").Append(string.Join(" ", Names())).Append('\n').ToString();
+	}
+
+	// The names that click, drag and tap take: the objects on screen with a collider or a renderer that the
+	// front camera shows, each without its parts (a button, not its label).
+	static List<string> Names()
+	{
+		Camera front = null;
+		foreach (Camera c in UnityEngine.Object.FindObjectsOfType<Camera>())
+			if (c.enabled && (front == null || c.depth > front.depth))
+				front = c;
+		List<string> names = new List<string>();
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+		{
+			bool part = false;
+			for (Transform p = t.parent; p != null; p = p.parent)
+				part |= Pressable(p.gameObject, front);
+			if (!part && Pressable(t.gameObject, front))
+				names.Add(t.name);
+		}
+		return names;
+	}
+
+	static bool Pressable(GameObject go, Camera front)
+	{
+		Collider col = go.GetComponent<Collider>();
+		Renderer r = go.renderer;
+		if (front == null || StandIn.CameraShowing(go) != front || !(col != null && col.enabled || r != null && r.enabled))
+			return false;
+		Vector3 p = front.WorldToScreenPoint(r != null ? r.bounds.center : go.transform.position);
+		return p.z > 0f && p.x >= 0f && p.y >= 0f && p.x <= UnityEngine.Screen.width && p.y <= UnityEngine.Screen.height;
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

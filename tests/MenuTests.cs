@@ -104,7 +104,9 @@ public class MenuTests
 	public void OptionsControlsTutorialFacebookVolumesAndBack()
 	{
 		ToMenu();
-		Run("click Options", "click Keyboard");
+		Run("click Options");
+		Assert.EndsWith("names: Keyboard Touch Tap Segment Camera Tutorial FacebookLogin Back SoundVolume MusicVolume\n", Program.Screen());
+		Run("click Keyboard");
 		Assert.Equal(OptionsContainer.Controls.KeyboardControl, OptionsContainer.control);
 		Run("click Tap");
 		Assert.Equal(2, PlayerPrefs.GetInt("ControlOption"));

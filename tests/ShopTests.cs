@@ -170,13 +170,16 @@ public class ShopTests
 	public void PaidCreditPackAddsCreditsUnderTheConsumptionWarning()
 	{
 		ToMenu(0);
-		com.unity3d.player.UnityPlayerActivity.ListPrice("coins_pack_300", "$2.99");
+		Program.ListPrices();
 		com.unity3d.player.UnityPlayerActivity.MarkPaid("coins_pack_300");
-		Run("click Shop", "click Credits", "click Right");
+		Run("click Shop", "click BuyCredits");
+		Assert.Contains("$0.99\n300,000 credits\n$1.99\n500,000 credits\n$2.99", Program.Screen());
+		Assert.Contains(" Buy100 price100 Buy300 ", Program.Screen());
+		Run("click Cancel", "click Credits", "click Right");
 		Priced();
 		string screen = Program.Screen();
 		Assert.Contains("300,000 credits pack", screen);
-		Assert.Contains("$2.99", screen);
+		Assert.Contains("$1.99", screen);
 		Run("click Buy");
 		Assert.Equal(300000, OptionsContainer.credits);
 		Assert.True(Active("ConsumptionWarning"));
