@@ -185,6 +185,7 @@ public class ComponentTests : IDisposable
 		StandIn.Reset();
 		TouchManager.lastGesture = TouchManager.Gestures.None;
 		Add<TouchManager>(new GameObject("Touch"));
+		StandIn.Step(3);            // no finger yet
 		Finger(TouchPhase.Began, 100, 100);
 		Finger(TouchPhase.Moved, 108, 104);
 		Assert.Equal(TouchManager.Gestures.None, TouchManager.lastGesture);
@@ -198,6 +199,7 @@ public class ComponentTests : IDisposable
 		Finger(TouchPhase.Began, 200, 200);
 		Finger(TouchPhase.Moved, 180, 220);
 		Assert.Equal(TouchManager.Gestures.Up, TouchManager.lastGesture);
+		NoErrors();
 	}
 
 	[Fact]
@@ -219,6 +221,9 @@ public class ComponentTests : IDisposable
 		Near(new Vector3(1.5f, -1, 5), v[31]);      // end cap
 		Near(Vector3.up, m.normals[0]);
 		Assert.Same(m, road.GetComponent<MeshCollider>().sharedMesh);
+		// A freshly added road has an empty key point array: like a null one, a degenerate two-point road.
+		BezierRoad fresh = Add<BezierRoad>(new GameObject("Fresh"), "keyPoints", new Vector3[0]);
+		Assert.Equal(2 * 8 + 8, fresh.GetComponent<MeshFilter>().sharedMesh.vertexCount);
 		NoErrors();
 	}
 
@@ -230,17 +235,17 @@ public class ComponentTests : IDisposable
 		Add<CircularArc>(go, "startPoint", new Vector3(10, 0, 0), "angle", 90f, "arcWidth", 2f, "zeroHeight", -1f);
 		Mesh m = go.GetComponent<MeshFilter>().sharedMesh;
 		Vector3[] v = m.vertices, n = m.normals;
-		// Radius 10, 90 degrees, dS 4: 4 segments; the start point is listed before the loop and at i = 0: 6 points.
-		Assert.Equal(6 * 8 + 8, v.Length);
-		Assert.Equal(5 * 24 + 12, m.triangles.Length);
+		// Radius 10, 90 degrees, dS 4: 4 segments, 5 points.
+		Assert.Equal(5 * 8 + 8, v.Length);
+		Assert.Equal(4 * 24 + 12, m.triangles.Length);
 		Near(new Vector3(11, 0, 0), v[0]);
 		Near(new Vector3(9, 0, 0), v[1]);
-		Near(new Vector3(0, 0, -11), v[10]);        // +90 degrees about up turns +x to -z
-		Near(new Vector3(0, 0, -9), v[11]);
+		Near(new Vector3(0, 0, -11), v[8]);         // +90 degrees about up turns +x to -z
+		Near(new Vector3(0, 0, -9), v[9]);
 		Near(Vector3.up, n[0]);
-		Near(new Vector3(11, -1, 0), v[12]);        // outer wall foot, facing out
-		Near(Vector3.right, n[12]);
-		Near(Vector3.left, n[24]);                  // inner wall faces the centre
+		Near(new Vector3(11, -1, 0), v[10]);        // outer wall foot, facing out
+		Near(Vector3.right, n[10]);
+		Near(Vector3.left, n[20]);                  // inner wall faces the centre
 		Assert.Same(m, go.GetComponent<MeshCollider>().sharedMesh);
 		NoErrors();
 	}

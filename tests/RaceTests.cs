@@ -71,6 +71,8 @@ public class RaceTests
 		Racing(OptionsContainer.Controls.TouchControl);
 		Run("swipe down", "wait 1");
 		Assert.True(AchievementStats.SpeedDuration > 0.9f);
+		Run("tap Score", "wait 1");     // a tap is no swipe
+		Assert.Equal(0f, cc.transform.position.x, 0);
 		Run("swipe left", "wait 1");
 		Assert.Equal(-5f, cc.transform.position.x, 0);
 		Run("swipe up", "wait 0.3");
@@ -118,6 +120,10 @@ public class RaceTests
 	{
 		Racing();
 		cc.GetComponent<BonusShield>().invincibilityTime = 1000f;
+		// A pickup without a body on a piece that goes back stops no track.
+		Run("wait 1");
+		GameObject pickup = ((LinkedList<RaceBuilder.PooledObject>)Build.Get(Object.FindObjectOfType<RaceBuilder>(), "bonuses")).First.Value.gameObject;
+		Object.DestroyImmediate(pickup.rigidbody);
 		HashSet<string> kinds = new HashSet<string>();
 		for (int i = 0; i < 60; i++)
 		{
@@ -299,6 +305,11 @@ public class RaceTests
 		Until(() => gs.hp < 3f, 5f);
 		Assert.Equal(2f, gs.hp);
 		Assert.True(missile.isDestroyed);
+		// Once far behind it goes back to its pool, and the next launcher fires it again with its trail.
+		Until(() => !missile.gameObject.activeSelf, 3f);
+		Object.FindObjectOfType<MissileLaunchersManager>().SpawnMissileLauncher(new Vector3(13f, 2f, Ahead(130f)), Quaternion.identity);
+		Until(() => missile.gameObject.activeSelf, 3f);
+		Assert.True(missile.particleSystem.enableEmission);
 	}
 
 	[Fact]
@@ -339,7 +350,9 @@ public class RaceTests
 	public void PauseByEscapeOrButtonThenContinueOrBack()
 	{
 		Racing();
+		StandIn.FrameTime = 1f / 1000f;     // a fast display: most frames have no physics step
 		Run("key Escape");
+		StandIn.FrameTime = 1f / 60f;
 		Assert.Equal(CharacterControl.ControlState.Pause, cc.controlState);
 		Assert.Equal(0f, Time.timeScale);
 		Vector3 p = cc.transform.position;

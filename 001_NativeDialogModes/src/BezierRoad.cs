@@ -31,8 +31,8 @@ public class BezierRoad : MonoBehaviour
 
         List<Vector3> tmp = new List<Vector3>(),tmp2 = new List<Vector3>();
         int i = 0;
-        // A null array becomes a single zero point, which gives a degenerate two-point road.
-        if (keyPoints == null)
+        // A null or empty array becomes a single zero point, which gives a degenerate two-point road.
+        if (keyPoints == null || keyPoints.Length == 0)
         {
             keyPoints = new Vector3[1];
         }

@@ -281,6 +281,12 @@ public class CharacterControl : MonoBehaviour
     {
         if (controlState == ControlState.MainGame)
         {
+            // Key-up holds for one frame only, so it is read here and not in the physics step.
+            if (Input.GetKeyUp(KeyCode.Escape) && controlState != ControlState.Pause)
+            {
+                PauseGame();
+                return;
+            }
             input.UpdateInput();
             xPos = input.NewXPos(xPos);
             // The target lateral position is limited to ±7.5 on the track.
@@ -290,12 +296,6 @@ public class CharacterControl : MonoBehaviour
 
     void MainGameControlsUpdate()
     {
-        if (Input.GetKeyUp(KeyCode.Escape) && controlState != ControlState.Pause)
-        {
-            PauseGame();
-            return;
-        }
-
         Vector3 forwardVector = Vector3.zero;
 
         raceBuilder.currentMaxForwardSpeed = startMaxForwardSpeed;

@@ -39,7 +39,7 @@ public class CircularArc : MonoBehaviour {
         int n = Mathf.CeilToInt(2*Mathf.PI*radius * Mathf.Abs(angle) / (360 * dS));
         pointList.Add(startPoint);
 
-        for (int i = 0; i < n+1; i++)
+        for (int i = 1; i < n+1; i++)
         {
             Quaternion rot = Quaternion.AngleAxis(i * angle / n, Vector3.up);
             pointList.Add(rot * (startPoint - center) + center);

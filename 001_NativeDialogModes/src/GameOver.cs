@@ -106,9 +106,9 @@ public class GameOver : MonoBehaviour {
 				var dict = MiniJSON.Json.Deserialize(result.Text) as Dictionary<string, object>;  
 				var data = dict["data"] as List<object>;
 				Debug.Log("data_array: " + data);
-				// Takes the first entry of "data" as the player's own score; an empty list throws
-				// and is only logged.
-				var data_dict = data[0] as Dictionary<string, object>;
+				// Takes the first entry of "data" as the player's own score; an empty list, no score
+				// stored yet, counts as a score of 0.
+				var data_dict = data.Count > 0 ? data[0] as Dictionary<string, object> : new Dictionary<string, object> { { "score", 0L } };
 				Debug.Log("data_array_dictionary: " + data_dict);
 				foreach (var kv in data_dict){
 					Debug.Log(kv.Key.ToString() + ": " + kv.Value.ToString());

@@ -47,6 +47,7 @@ public class HomingMissile : MonoBehaviour
 		target = null;
 		modelPart.SetActive(true);
 		collider.enabled = true;
+		ps.enableEmission = true;
 		isDestroyed = false;
 	}
 	

@@ -536,7 +536,7 @@ public class RaceBuilder : MonoBehaviour {
 			// stay in the list.
 			while (docb != null) {
 				if (!docb.Value.parentRaceBlock.go.activeSelf) {
-					if ((docb.Value.gameObject.rigidbody.position - character.position).sqrMagnitude > maxBonusDistance * maxBonusDistance) {
+					if ((docb.Value.gameObject.transform.position - character.position).sqrMagnitude > maxBonusDistance * maxBonusDistance) {
 						if (docb.Value.gameObject.rigidbody != null) {
 							docb.Value.gameObject.rigidbody.velocity = Vector3.zero;
 						}

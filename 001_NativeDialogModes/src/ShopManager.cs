@@ -900,7 +900,7 @@ public class ShopManager : MonoBehaviour
 		if (!OptionsContainer.bodyOwned[bpc.bodyOrder[currentBodyIndex]]) { 
 			for (int i = 0; i < OptionsContainer.bodyOwned.Count; i++) {
 				if (OptionsContainer.bodyOwned[i]) {
-					currentBodyIndex = bpc.bodyOrder[i];
+					currentBodyIndex = System.Array.IndexOf(bpc.bodyOrder, i);
 					PlayerPrefs.SetInt(plPrefBody, currentBodyIndex);
 					break;
 				}
@@ -910,7 +910,7 @@ public class ShopManager : MonoBehaviour
 		if (!OptionsContainer.wheelOwned[bpc.wheelOrder[currentWheelIndex]]) { 
 			for (int i = 0; i < OptionsContainer.wheelOwned.Count; i++) {
 				if (OptionsContainer.wheelOwned[i]) {
-					currentWheelIndex = bpc.wheelOrder[i];
+					currentWheelIndex = System.Array.IndexOf(bpc.wheelOrder, i);
 					PlayerPrefs.SetInt(plPrefWheel, currentWheelIndex);
 					break;
 				}

@@ -65,7 +65,7 @@ public class TouchInput : IInput
 					swGestureCaptured = true;
 				}
 			}
-			else if (Input.touches[0].phase == TouchPhase.Ended && !swGestureCaptured)
+			else if (Input.touches[0].phase == TouchPhase.Ended && !swGestureCaptured && Input.touches[0].position != startPos)
 			{
 				Vector2 delta = Input.touches[0].position - startPos;
 				if (Mathf.Abs(delta .y) > Mathf.Abs(delta .x))

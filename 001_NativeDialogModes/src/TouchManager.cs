@@ -18,6 +18,7 @@ public class TouchManager : MonoBehaviour {
 	}
 	// Update is called once per frame
 	void FixedUpdate () {
+		if (Input.touchCount == 0) return;
 		
 		//If we reach start phase or stationary phase (not yet moving or moved, but just stopped)
 		if(Input.touches[0].phase == TouchPhase.Began ||

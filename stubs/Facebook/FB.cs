@@ -21,9 +21,10 @@ public static class FB
 {
 	public const string LocalUserId = "100000000000001";
 	static long score;
+	static bool scored;
 	static int posts;
 
-	static FB() { StandIn.OnReset += () => { IsLoggedIn = false; score = 0; posts = 0; }; }
+	static FB() { StandIn.OnReset += () => { IsLoggedIn = false; score = 0; scored = false; posts = 0; }; }
 
 	public static bool IsLoggedIn { get; private set; }
 	public static string UserId { get { return IsLoggedIn ? LocalUserId : ""; } }
@@ -49,8 +50,8 @@ public static class FB
 		string s;
 		if (!IsLoggedIn) r = new FBResult("", "not logged in");
 		else if (query != "/me/scores") r = new FBResult("", "unknown query " + query);
-		else if (method == Facebook.HttpMethod.GET) r = new FBResult("{\"data\":[{\"score\":" + score + "}]}");
-		else if (method == Facebook.HttpMethod.POST && formData != null && formData.TryGetValue("score", out s) && long.TryParse(s, out score)) r = new FBResult("true");
+		else if (method == Facebook.HttpMethod.GET) r = new FBResult(scored ? "{\"data\":[{\"score\":" + score + "}]}" : "{\"data\":[]}");
+		else if (method == Facebook.HttpMethod.POST && formData != null && formData.TryGetValue("score", out s) && long.TryParse(s, out score)) { scored = true; r = new FBResult("true"); }
 		else r = new FBResult("", "bad request");
 		if (callback != null) callback(r);
 	}
