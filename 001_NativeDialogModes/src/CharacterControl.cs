@@ -282,7 +282,7 @@ public class CharacterControl : MonoBehaviour
         if (controlState == ControlState.MainGame)
         {
             // Key-up holds for one frame only, so it is read here and not in the physics step.
-            if (Input.GetKeyUp(KeyCode.Escape) && controlState != ControlState.Pause)
+            if (Input.GetKeyUp(KeyCode.Escape))
             {
                 PauseGame();
                 return;
