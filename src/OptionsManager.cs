@@ -65,7 +65,7 @@ public class OptionsManager : MonoBehaviour
 		txtTutSwitch = (TextMesh)tutorialSwitch.GetComponentInChildren (typeof(TextMesh));
 		txtTutSwitch.text = OptionsContainer.showTutorial ? "ON" : "OFF";
 
-		// The keys must match the enum values that ProcessClick builds by index, or the highlight
+		// The keys must match the schemes that ProcessClick picks for each button, or the highlight
 		// will not follow the chosen scheme.
 		controlButtons = new Dictionary<OptionsContainer.Controls, ButtonScript> ();
 
@@ -151,13 +151,10 @@ public class OptionsManager : MonoBehaviour
 
 	void ProcessClick() {
 				
-		// The cast relies on the enum order Keyboard=0, Touch=1, TouchTap=2, Segment=3, Camera=4;
-		// reordering the enum changes which scheme each button selects.
 		if (prevFocused.IsIn (controlKeyboard, controlCamera, controlSegment, controlTouch, controlTouchTap)) {
 
-			OptionsContainer.SetControl ((OptionsContainer.Controls)
-			                             (prevFocused == controlKeyboard ? 0 : 
-				prevFocused == controlTouch ? 1 : prevFocused == controlTouchTap ? 2 : prevFocused == controlSegment ? 3 : 4));
+			OptionsContainer.SetControl (prevFocused == controlKeyboard ? OptionsContainer.Controls.KeyboardControl : 
+				prevFocused == controlTouch ? OptionsContainer.Controls.TouchControl : prevFocused == controlTouchTap ? OptionsContainer.Controls.TouchControlTap : prevFocused == controlSegment ? OptionsContainer.Controls.SegmentControl : OptionsContainer.Controls.CameraControl);
 			OptionsContainer.ActivateNewControls ();
 
 			foreach (KeyValuePair<OptionsContainer.Controls, ButtonScript> pair in controlButtons) {
