@@ -221,8 +221,8 @@ public class CharacterControl : MonoBehaviour
         }
         else if (OptionsContainer.control == OptionsContainer.Controls.SegmentControl)
         {
-            IInput inp = new SegmentationInput();
-            ((SegmentationInput)inp).txtCalibration = txtCalibration;
+            SegmentationInput inp = new SegmentationInput();
+            inp.txtCalibration = txtCalibration;
             return inp;
         }
         else if (OptionsContainer.control == OptionsContainer.Controls.CameraControl)

@@ -23,7 +23,7 @@ public class FaceInput : IInput {
 				calibrationCounter++;
 				timer+=Time.deltaTime;
 				// Alpha fades per frame, reaching zero after 300 frames regardless of timeCalib.
-				txtCalibration.color=new Color(((float)0.8f),((float)0f),((float)0f),(300-calibrationCounter)/300f);
+				txtCalibration.color=new Color(0.8f,0f,0f,(300-calibrationCounter)/300f);
 				txtCalibration.text="Calibrating height"+yPosCalibrated.ToString("0.000");
 				// Eases 10% toward the current height each frame while calibrating.
 				yPosCalibrated=Mathf.Lerp(yPosCalibrated,(float)FaceTracker.pos.y,0.1f);

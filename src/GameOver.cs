@@ -248,6 +248,6 @@ public class GameOver : MonoBehaviour {
 			delayedOn = true;
 		}
 	}
-	txtMoney.text = string.Format("{0:n0}", Mathf.FloorToInt(Mathf.Lerp((float)oldMoney, (float)newMoney, timer / 5f)));
+	txtMoney.text = string.Format("{0:n0}", Mathf.FloorToInt(Mathf.Lerp(oldMoney, newMoney, timer / 5f)));
 	}
 }

@@ -79,11 +79,9 @@ public class InAppBilling : MonoBehaviour
 	
 	public static bool GetPurchase(string sku)
 	{
-		bool returnValue;
 		AndroidJavaClass playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = playerClass.GetStatic<AndroidJavaObject>("currentActivity");
-		returnValue = activity.Call<bool>("GetPurchase", sku);
-		return returnValue;
+		return activity.Call<bool>("GetPurchase", sku);
 	}
 
 	// Producing events

@@ -16,7 +16,7 @@ public class UpgradeBar : MonoBehaviour {
 		barsCount = bars.Length;
 		
 		for (int i=0; i<barsCount; i++)
-			bars[i].material.color = Color.Lerp(startColor, endColor, (float)i/(float)(barsCount-1));
+			bars[i].material.color = Color.Lerp(startColor, endColor, (float)i/(barsCount-1));
 		
 	}
 
@@ -27,7 +27,7 @@ public class UpgradeBar : MonoBehaviour {
 	public void SetBars(int num) {
 		for (int i=0; i<barsCount; i++)
 			if (i < num)
-				bars[i].sharedMaterial.color = Color.Lerp(startColor, endColor, (float)i/(float)(barsCount-1));
+				bars[i].sharedMaterial.color = Color.Lerp(startColor, endColor, (float)i/(barsCount-1));
 			else
 				bars[i].sharedMaterial.color = inactiveColor;
 	}
