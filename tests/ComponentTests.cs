@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Job 9: the components with no scene of their own, attached to objects built here and run on the stand-in.
+// The components with no scene of their own, attached to objects built here and run on the stand-in.
 public class ComponentTests : IDisposable
 {
 	readonly TextWriter err = Console.Error;

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static Harness;
 
-// The menu-side jobs through Play's scenes: init, main menu, options, tutorial, review, achievements menu.
+// The menu screens through Play's scenes: init, main menu, options, tutorial, review, achievements menu.
 public class MenuTests
 {
 	// Init, then the main menu (3 s later).

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Harness;
 
-// The race (job 7) and the achievements earned in it (job 8), through Play's scenes from the menu.
+// The race and the achievements earned in it, through Play's scenes from the menu.
 public class RaceTests
 {
 	static CharacterControl cc;
