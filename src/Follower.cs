@@ -66,14 +66,14 @@ public class Follower : MonoBehaviour
             Z = self.position.z - target.position.z;
 
             float modP, modR;
-            float tworz = maxSqrDistance - Y*Y;
-            if (tworz < 0)
+            float sqrHorizontalLimit = maxSqrDistance - Y*Y;
+            if (sqrHorizontalLimit < 0)
             {
-                tworz = 0.001f;
+                sqrHorizontalLimit = 0.001f;
             }
 
-            modP = Mathf.Sqrt(tworz/(1 + Z*Z/(X*X))) * Mathf.Sign(X);
-            modR = Mathf.Sqrt(tworz/(1 + X*X/(Z*Z))) * Mathf.Sign(Z);
+            modP = Mathf.Sqrt(sqrHorizontalLimit/(1 + Z*Z/(X*X))) * Mathf.Sign(X);
+            modR = Mathf.Sqrt(sqrHorizontalLimit/(1 + X*X/(Z*Z))) * Mathf.Sign(Z);
 
 
           self.position = new Vector3(modP + target.position.x, Y + target.position.y, modR + target.position.z);

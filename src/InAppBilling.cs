@@ -108,12 +108,12 @@ public class InAppBilling : MonoBehaviour
         Debug.Log("Purchase succeed");
         if (sku.IsIn(coinsPackId, coinsPackId300, coinsPackId500))
         {
-            int num = (sku == coinsPackId ? 1 : (sku == coinsPackId300 ? 3 : 5));
-            OptionsContainer.credits += num * 100000;
+            int hundredThousands = (sku == coinsPackId ? 1 : (sku == coinsPackId300 ? 3 : 5));
+            OptionsContainer.credits += hundredThousands * 100000;
             OptionsContainer.SaveOptions();
             ShopManager shopManager = (ShopManager)FindObjectOfType(typeof(ShopManager));
 
-            Statistics.SendEvent("In-app purchases", num + "00k", "Purchase success");
+            Statistics.SendEvent("In-app purchases", hundredThousands + "00k", "Purchase success");
 
             if (shopManager != null)
             {
@@ -130,8 +130,8 @@ public class InAppBilling : MonoBehaviour
         Debug.Log ("Consumption succeed");
         if (sku.IsIn(coinsPackId, coinsPackId300, coinsPackId500))
         {
-            int num = (sku == coinsPackId ? 1 : (sku == coinsPackId300 ? 3 : 5));
-            Statistics.SendEvent("In-app purchases", num + "00k", "Consumption success");
+            int hundredThousands = (sku == coinsPackId ? 1 : (sku == coinsPackId300 ? 3 : 5));
+            Statistics.SendEvent("In-app purchases", hundredThousands + "00k", "Consumption success");
             ShopManager shopManager = (ShopManager)FindObjectOfType(typeof(ShopManager));
             if (shopManager != null)
             {

@@ -117,7 +117,7 @@ public class PauseMenu : MonoBehaviour {
 
 
 					Bounds bBack = buttonBack.renderer.bounds;
-					Bounds bit = buttonContinue.renderer.bounds;
+					Bounds bContinue = buttonContinue.renderer.bounds;
 					
 					// OnGUI has its y axis pointing down, so y is flipped to screen coordinates
 					// before casting the ray.
@@ -128,13 +128,13 @@ public class PauseMenu : MonoBehaviour {
 					if (bBack.IntersectRay(rtest)) {
 						touchBack = true;
 					}
-					else if (bit.IntersectRay(rtest))
+					else if (bContinue.IntersectRay(rtest))
 						touchContinue = true;
 				}
 				else if (e.type == EventType.MouseUp) {
 
 					Bounds bBack = buttonBack.renderer.bounds;
-					Bounds bit = buttonContinue.renderer.bounds;
+					Bounds bContinue = buttonContinue.renderer.bounds;
 					
 					Ray rtest = guiCam.ScreenPointToRay(new Vector3(e.mousePosition.x , Screen.height- e.mousePosition.y ,  0));
 
@@ -147,7 +147,7 @@ public class PauseMenu : MonoBehaviour {
 						Time.timeScale = 1;
 						Application.LoadLevel (startSceneName);
 					}
-					else if (bit.IntersectRay(rtest) && touchContinue) {
+					else if (bContinue.IntersectRay(rtest) && touchContinue) {
 						Hide();
 					}
 					else {

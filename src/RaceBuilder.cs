@@ -521,33 +521,33 @@ public class RaceBuilder : MonoBehaviour {
 			currentPart = currentPart.Next;
 			// Obstacles are appended piece by piece, so the first piece's obstacles sit at the
 			// front of the list.
-			LinkedListNode<PooledObject> docbeg = obstacles.First;
-			while (docbeg != null && docbeg.Value.parentRaceBlock == race.First.Value) {
-				docbeg.Value.pool.Return(docbeg.Value.gameObject);
-				docbeg = docbeg.Next;
+			LinkedListNode<PooledObject> obstacleNode = obstacles.First;
+			while (obstacleNode != null && obstacleNode.Value.parentRaceBlock == race.First.Value) {
+				obstacleNode.Value.pool.Return(obstacleNode.Value.gameObject);
+				obstacleNode = obstacleNode.Next;
 				obstacles.RemoveFirst();
 			}
-			LinkedListNode<PooledObject> docb = bonuses.First;
+			LinkedListNode<PooledObject> bonusNode = bonuses.First;
 			ReturnRaceBlock(race.First.Value);
 			race.RemoveFirst();
 			Rigidbody character = FindObjectOfType<CharacterControl>().gameObject.rigidbody;
 			// A collectible is returned only once its parent piece's GameObject is inactive and
 			// the collectible is more than maxBonusDistance (100) from the character. Nearer ones
 			// stay in the list.
-			while (docb != null) {
-				if (!docb.Value.parentRaceBlock.go.activeSelf) {
-					if ((docb.Value.gameObject.transform.position - character.position).sqrMagnitude > maxBonusDistance * maxBonusDistance) {
-						if (docb.Value.gameObject.rigidbody != null) {
-							docb.Value.gameObject.rigidbody.velocity = Vector3.zero;
+			while (bonusNode != null) {
+				if (!bonusNode.Value.parentRaceBlock.go.activeSelf) {
+					if ((bonusNode.Value.gameObject.transform.position - character.position).sqrMagnitude > maxBonusDistance * maxBonusDistance) {
+						if (bonusNode.Value.gameObject.rigidbody != null) {
+							bonusNode.Value.gameObject.rigidbody.velocity = Vector3.zero;
 						}
-						docb.Value.pool.Return(docb.Value.gameObject);
-						LinkedListNode<PooledObject> docbn = docb;
-						docb = docb.Next;
-						bonuses.Remove(docbn);
+						bonusNode.Value.pool.Return(bonusNode.Value.gameObject);
+						LinkedListNode<PooledObject> returnedNode = bonusNode;
+						bonusNode = bonusNode.Next;
+						bonuses.Remove(returnedNode);
 						continue;
 					}
 				}
-				docb = docb.Next;
+				bonusNode = bonusNode.Next;
 			}
 		} else {
 			currentPart = currentPart.Next;
@@ -561,22 +561,22 @@ public class RaceBuilder : MonoBehaviour {
 	/// currentBlockType or currentLevel, so they carry over.
 	/// </summary>
 	public void Reset () {
-		LinkedListNode<RaceBlock> lastb = race.Last;
-		LinkedListNode<PooledObject> iterwor = obstacles.Last;
-		LinkedListNode<PooledObject> iterwb = bonuses.Last;
-		while (iterwor != null) {
-			iterwor.Value.pool.Return(iterwor.Value.gameObject);
-			iterwor = iterwor.Previous;
+		LinkedListNode<RaceBlock> lastBlock = race.Last;
+		LinkedListNode<PooledObject> lastObstacle = obstacles.Last;
+		LinkedListNode<PooledObject> lastBonus = bonuses.Last;
+		while (lastObstacle != null) {
+			lastObstacle.Value.pool.Return(lastObstacle.Value.gameObject);
+			lastObstacle = lastObstacle.Previous;
 			obstacles.RemoveLast();
 		}
-		while (iterwb != null) {
-			iterwb.Value.pool.Return(iterwb.Value.gameObject);
-			iterwb = iterwb.Previous;
+		while (lastBonus != null) {
+			lastBonus.Value.pool.Return(lastBonus.Value.gameObject);
+			lastBonus = lastBonus.Previous;
 			bonuses.RemoveLast();
 		}
-		while (lastb != null) {
-			ReturnRaceBlock(lastb.Value);
-			lastb = lastb.Previous;
+		while (lastBlock != null) {
+			ReturnRaceBlock(lastBlock.Value);
+			lastBlock = lastBlock.Previous;
 			race.RemoveLast();
 		}
 		Start();
