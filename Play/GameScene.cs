@@ -82,8 +82,7 @@ public static class GameScene
 
 	static TextMesh Txt(string name, GameObject parent, float x, float y, string text, params Type[] types)
 	{
-		GameObject go = Ui(name, parent, x, y, types);
-		TextMesh t = go.AddComponent<TextMesh>();
+		TextMesh t = Ui(name, parent, x, y, types).AddComponent<TextMesh>();
 		t.text = text;
 		return t;
 	}

@@ -85,8 +85,7 @@ public static class MenuShop
 	public static ShopManager BuildShop(Camera camGui, Transform mainCam)
 	{
 		gui = camGui;
-		GameObject go = new GameObject("ShopManager");
-		shop = go.AddComponent<ShopManager>();
+		shop = new GameObject("ShopManager").AddComponent<ShopManager>();
 		Transform c = Ui("ShopContainer", null, 400, 240).transform;
 		Build.Set(shop, "camGui", camGui);
 		Build.Set(shop, "mainMenu", GameObject.Find("MainMenu"));

@@ -4,8 +4,6 @@ using UnityEngine;
 // The Init, Menu, Tutorial and Review scenes, built in code with blank placeholders.
 public static class Scenes
 {
-	const int GuiLayer = 8;
-
 	// An object at local (x, y) under parent, on the parent's layer.
 	static GameObject At(string name, Transform parent, float x, float y, params Type[] types)
 	{
@@ -49,13 +47,13 @@ public static class Scenes
 		{
 			c.orthographic = true;
 			c.orthographicSize = 5f;
-			c.cullingMask = 1 << GuiLayer;
+			c.cullingMask = 1 << GameScene.GuiLayer;
 			c.depth = 1;
 		}
 		else
 		{
 			c.gameObject.tag = "MainCamera";
-			c.cullingMask = ~(1 << GuiLayer);
+			c.cullingMask = ~(1 << GameScene.GuiLayer);
 		}
 		return c;
 	}
@@ -124,7 +122,7 @@ public static class Scenes
 		music.audio.loop = true;
 
 		GameObject gui = At("GUI", null, 0f, 0f);
-		gui.layer = GuiLayer;
+		gui.layer = GameScene.GuiLayer;
 		gui.transform.position = new Vector3(1000f, 0f, 0f);
 
 		GameObject mainMenu = At("MainMenu", gui.transform, 0f, 0f);
@@ -163,8 +161,8 @@ public static class Scenes
 		Build.Set(om, "buttonBack", Button("Back", optionsMenu.transform, 0f, -3.6f, "Back"));
 		Build.Set(sm, "optManagerGO", om.gameObject);
 		Build.Set(sm, "optManager", om);
-		Slider("SoundVolume", optionsMenu.transform, 4.5f, camGui, 0);
-		Slider("MusicVolume", optionsMenu.transform, 6.5f, camGui, 1);
+		Slider("SoundVolume", optionsMenu.transform, 4.5f, camGui, "Sound");
+		Slider("MusicVolume", optionsMenu.transform, 6.5f, camGui, "Music");
 
 		// Achievements: the list and Back, shown from the main menu.
 		GameObject achWindow = At("AchievementsWindow", gui.transform, 0f, 0f);
@@ -182,7 +180,7 @@ public static class Scenes
 	}
 
 	// A vertical volume slider: the box the pointer hits and its bar, scaled to the volume.
-	static void Slider(string name, Transform parent, float x, Camera camGui, int option)
+	static void Slider(string name, Transform parent, float x, Camera camGui, string option)
 	{
 		GameObject s = At(name, parent, x, 0f, typeof(MeshFilter), typeof(MeshRenderer));
 		s.GetComponent<MeshFilter>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, Vector3.one) };
@@ -190,7 +188,7 @@ public static class Scenes
 		VolumeControl v = s.AddComponent<VolumeControl>();
 		Build.Set(v, "bar", At(name + "Bar", s.transform, 0f, 0f).transform);
 		Build.Set(v, "guiCam", camGui);
-		Build.Set(v, "opt", Enum.ToObject(typeof(VolumeControl).GetNestedType("VolumeOption", System.Reflection.BindingFlags.NonPublic), option));
+		Build.Set(v, "opt", Enum.Parse(typeof(VolumeControl).GetNestedType("VolumeOption", System.Reflection.BindingFlags.NonPublic), option));
 	}
 
 	public static void Tutorial()

@@ -44,7 +44,7 @@ public class ComponentTests : IDisposable
 	public void ScreenshotsAreWrittenNumbered()
 	{
 		StandIn.Reset();
-		string dir = Path.Combine(Path.GetTempPath(), "comps-shots-" + Guid.NewGuid().ToString("N")), data = StandIn.DataPath;
+		string dir = Path.Combine(Path.GetTempPath(), "comps-shots-" + Guid.NewGuid().ToString("N")), oldDataPath = StandIn.DataPath;
 		try
 		{
 			Directory.CreateDirectory(dir);
@@ -74,7 +74,7 @@ public class ComponentTests : IDisposable
 		}
 		finally
 		{
-			StandIn.DataPath = data;
+			StandIn.DataPath = oldDataPath;
 			Directory.Delete(dir, true);
 		}
 	}

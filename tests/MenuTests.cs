@@ -109,7 +109,7 @@ public class MenuTests
 		Run("click Keyboard");
 		Assert.Equal(OptionsContainer.Controls.KeyboardControl, OptionsContainer.control);
 		Run("click Tap");
-		Assert.Equal(2, PlayerPrefs.GetInt("ControlOption"));
+		Assert.Equal((int)OptionsContainer.Controls.TouchControlTap, PlayerPrefs.GetInt("ControlOption"));
 		Run("click Camera");
 		Assert.Equal(OptionsContainer.Controls.CameraControl, OptionsContainer.control);
 		Run("user 320 240", "click Segment", "wait 0.1");

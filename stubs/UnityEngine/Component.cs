@@ -67,7 +67,7 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) { Coroutine.Stop(c => (object)c.mb == this && c.method == methodName); }
 		public void StopCoroutine(IEnumerator routine) { Coroutine.Stop(c => (object)c.mb == this && c.e == routine); }
-		public void StopCoroutine(Coroutine routine) { Coroutine.Stop(c => (object)c == routine); }
+		public void StopCoroutine(Coroutine routine) { Coroutine.Stop(c => c == routine); }
 		public void StopAllCoroutines() { Coroutine.Stop(c => (object)c.mb == this); }
 
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
