@@ -29,7 +29,7 @@ public class HomingMissile : MonoBehaviour
 
 	public bool isDestroyed;
 
-    private LayerMask mask;
+    private LayerMask ignoreRaycastLayer;
 
 	float currentSpeed;
 	
@@ -39,7 +39,7 @@ public class HomingMissile : MonoBehaviour
 		self = rigidbody;
         charControlScript = (CharacterControl)FindObjectOfType(typeof(CharacterControl));
 
-        mask = LayerMask.NameToLayer("Ignore Raycast");
+        ignoreRaycastLayer = LayerMask.NameToLayer("Ignore Raycast");
 	}
 
 	public void ResetMissile()
@@ -86,7 +86,7 @@ public class HomingMissile : MonoBehaviour
             charControlScript.sfxExplosion.audio.PlayOneShot(charControlScript.sfxExplosion.audio.clip, charControlScript.sfxExplosion.audio.volume);
             DestroyMissile();	
 		}
-        else if (other.gameObject.layer != mask &&
+        else if (other.gameObject.layer != ignoreRaycastLayer &&
             other.transform.parent != null &&
             other.transform.parent.tag == "DestructableObstacle")
         {

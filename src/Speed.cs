@@ -7,11 +7,11 @@ public class Speed : MonoBehaviour {
 	public float smooth = 2.0F;
 	public float tiltAngle = 30.0F;
 	
-	Quaternion startPos;
+	Quaternion startRotation;
 	
 	// Use this for initialization
 	void Start () {
-		startPos = objStrelka.transform.rotation;
+		startRotation = objStrelka.transform.rotation;
 	}
 	
 	// Update is called once per frame
