@@ -357,8 +357,8 @@ public class RaceBuilder : MonoBehaviour {
 					initPrevat = false;
 					optPrevPrevY = 0f;
 				}
-				if (Mathf.Abs(pos - 0.6666667f * betweenPointsDist) < 9f) {
-					pos = 0.6666667f * betweenPointsDist + 10f;
+				if (Mathf.Abs(pos - 2f / 3f * betweenPointsDist) < 9f) {
+					pos = 2f / 3f * betweenPointsDist + 10f;
 					halfRandom = Random.Range(-1, 2);
 					initPrevat = false;
 					optPrevPrevY = 0f;
