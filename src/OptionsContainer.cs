@@ -7,7 +7,7 @@ public static class OptionsContainer {
     public enum Controls {KeyboardControl, TouchControl, TouchControlTap, SegmentControl, CameraControl};
 
     //this container variable determines which level prefab to use in this race
-    //it has to be the same as index in RaceContainer's race prefabs array
+    //it has to be the same as index in RaceBuilderSelector's raceBuilders array
     public static int raceBuilderNum = 0;
 
     public static float volSound; //sound volume
